@@ -46,6 +46,8 @@ bool isNextLevelLoaded=false;
 		music = GetComponents<AudioSource> ();
 		playButns[0].SetActive (true);
 
+		if (Utilz.ins == null)
+			Utilz.ins = PlayerPrefs.HasKey (Utilz.serializeObjPrefs) ? Utilz.LoadFromXMLString (PlayerPrefs.GetString (Utilz.serializeObjPrefs)) : new UsersData ();
 		Utilz.ins.Current_Lvl = 0;
 		Utilz.ins.carNo = 1;
 
