@@ -55,14 +55,13 @@ public class gameManager : MonoBehaviour {
 	Carcontrols.SetActive (false);
 
 			Loading.SetActive (true);
-			// carNo indexes vehicles directly and must be below its length.
-			GameObject tempcar1 = (GameObject)Instantiate (vehicles[Utilz.ins.carNo]);
+			GameObject tempcar1 = (GameObject)Instantiate (vehicles[Utilz.ins.carNo - 1]);
 			tempcar1.transform.position = Spawn_Pts [0].transform.position;
 			tempcar1.transform.eulerAngles = Spawn_Pts [0].transform.eulerAngles;
 
 		if(Utilz.ins.GameMode==1) {
 
-			int rand = UnityEngine.Random.Range (0, 3);
+			int rand = UnityEngine.Random.Range (0, 4);
 
 			// Exactly one of the four AI cars survives, and each branch destroys the other three.
 			if (rand == 0) {

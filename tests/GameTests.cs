@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -56,5 +58,32 @@ public class GameTests
 		Start ();
 		Play ("wait 3.1");
 		Assert.Equal ("3000", TextOf ("totalcoins"));
+	}
+
+	[Fact]
+	public void RaceStart_SpawnsTheChosenCarTrimsRivalsAndHandsOverControls ()
+	{
+		Start ();
+		Utilz.ins.carNo = 5;
+		Utilz.ins.GameMode = 1;
+		Utilz.ins.enviro = 2;
+		var left = new HashSet<string> ();
+		for (int i = 0; i < 40; i++) {
+			Play ("load citymoun");
+			left.Add (SceneManager.objects.Single (o => o.name.StartsWith ("AI_vehicles")).name);
+		}
+		Assert.Contains ("AI_vehicles3", left);
+		var car = myCarController.ins.gameObject;
+		Assert.Equal ("vehicles4(Clone)", car.name);
+		Assert.Equal (Host.Find ("Spawn_Pts0").transform.position, car.transform.position);
+		Assert.True (On ("cityyy") && !On ("mountain") && On ("Loading"));
+
+		Play ("wait 1.5");
+		Assert.False (On ("Loading"));
+		Play ("wait 3.7");
+		Assert.False (On ("Carcontrols"));
+		Play ("wait 0.2");
+		Assert.True (On ("Carcontrols") && gameManager.insta.letcarmove);
+		Assert.True (Host.Find ("MainCam").GetComponent<RCC_Camera> ().enabled && !Host.Find ("MainCam").GetComponent<RCC_CameraOrbit> ().enabled);
 	}
 }
