@@ -33,7 +33,12 @@ public static class Host
 		while (!quit && (line = Console.ReadLine ()) != null)
 			if (line.Trim () != "") {
 				Console.WriteLine ("> " + line.Trim ());
-				Console.WriteLine (Do (line));
+				try {
+					Console.WriteLine (Do (line));
+				} catch (Exception e) {
+					// As the player does, an exception is logged and the game goes on.
+					Console.WriteLine (e);
+				}
 			}
 	}
 
@@ -120,8 +125,8 @@ public static class Host
 		var go = new GameObject (name);
 		Type[] more;
 		foreach (var t in parts.TryGetValue (field, out more) ? more : new Type[0]) {
-			var c = (Behaviour)Add (go, t);
-			c.enabled = t != typeof (MotionBlur) && t != typeof (RCC_Camera);
+			var c = Add (go, t);
+			if (t == typeof (MotionBlur) || t == typeof (RCC_Camera)) ((Behaviour)c).enabled = false;
 		}
 		if (off.Split (' ').Contains (name)) go.SetActive (false);
 		return type == typeof (GameObject) ? go : type == typeof (Transform) ? go.transform : Add (go, type);
