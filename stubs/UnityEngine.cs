@@ -196,10 +196,10 @@ namespace UnityEngine
 		public void Stop () { isPlaying = false; }
 	}
 
+	// Animation is not rebuilt: the menu's transition only sets a parameter.
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool> ();
-		public void SetBool (string name, bool value) { bools[name] = value; }
+		public void SetBool (string name, bool value) { }
 	}
 
 	public enum KeyCode { Escape }
