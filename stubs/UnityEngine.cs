@@ -60,7 +60,7 @@ namespace UnityEngine
 			active = value;
 			if (!SceneManager.built) return;
 			if (value && !awake) Awaken ();
-			else if (awake) Call (value ? "OnEnable" : "OnDisable", true);
+			else if (awake) Call (value ? "OnEnable" : "OnDisable");
 		}
 
 		internal void Awaken ()
@@ -72,10 +72,10 @@ namespace UnityEngine
 			}
 		}
 
-		void Call (string method, bool enabledOnly)
+		void Call (string method)
 		{
 			foreach (var b in components.OfType<MonoBehaviour> ().ToArray ())
-				if (b.enabled || !enabledOnly) b.Call (method);
+				if (b.enabled) b.Call (method);
 		}
 
 		public T GetComponent<T> () { return components.OfType<T> ().FirstOrDefault (); }

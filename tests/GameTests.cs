@@ -34,7 +34,7 @@ public class GameTests
 
 	static bool On (string name) { return Host.Find (name).activeSelf; }
 	static string TextOf (string name) { return Host.Find (name).GetComponent<Text> ().text; }
-	static bool Flag (string field) { return (bool)typeof (UsersData).GetField (field).GetValue (Utilz.ins); }
+	static bool Flag (string field, UsersData data = null) { return (bool)typeof (UsersData).GetField (field).GetValue (data ?? Utilz.ins); }
 	static UsersData Saved () { return Utilz.LoadFromXMLString (PlayerPrefs.GetString (Utilz.serializeObjPrefs)); }
 
 	// The names of the active objects among the given ones.
@@ -246,7 +246,7 @@ public class GameTests
 		foreach (var (tap, flag) in unlocks) {
 			UnityEngine.Purchasing.StoreController.pays = true;
 			Play ("tap " + tap);
-			Assert.True (Flag (flag) && (bool)typeof (UsersData).GetField (flag).GetValue (Saved ()));
+			Assert.True (Flag (flag) && Flag (flag, Saved ()));
 		}
 		for (int k = 1; k <= 3; k++) {
 			UnityEngine.Purchasing.StoreController.pays = true;
