@@ -41,8 +41,7 @@ public class Utilz
 		StringWriter subReqString = new StringWriter();
 		XmlWriter xmlWriter = XmlWriter.Create (subReqString);
 		xs.Serialize(xmlWriter, subReq);
-		string abc = subReqString.ToString();
-		PlayerPrefs.SetString(serializeObjPrefs, abc);
+		PlayerPrefs.SetString(serializeObjPrefs, subReqString.ToString());
 	}	
 
 	public static UsersData LoadFromXMLString(string xmlText)
