@@ -55,9 +55,9 @@ public class gameManager : MonoBehaviour {
 	Carcontrols.SetActive (false);
 
 			Loading.SetActive (true);
-			GameObject tempcar1 = (GameObject)Instantiate (vehicles[Utilz.ins.carNo - 1]);
-			tempcar1.transform.position = Spawn_Pts [0].transform.position;
-			tempcar1.transform.eulerAngles = Spawn_Pts [0].transform.eulerAngles;
+			GameObject playerCar = Instantiate (vehicles[Utilz.ins.carNo - 1]);
+			playerCar.transform.position = Spawn_Pts [0].transform.position;
+			playerCar.transform.eulerAngles = Spawn_Pts [0].transform.eulerAngles;
 
 		if(Utilz.ins.GameMode==1) {
 

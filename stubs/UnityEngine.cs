@@ -16,16 +16,16 @@ namespace UnityEngine
 	{
 		public string name;
 
-		public static Object Instantiate (Object original)
+		public static T Instantiate<T> (T original) where T : Object
 		{
-			var template = (GameObject)original;
+			var template = original as GameObject;
 			var copy = new GameObject (template.name + "(Clone)") { tag = template.tag };
 			copy.components.Clear ();
 			foreach (var c in template.components)
 				copy.components.Add (c.CopyTo (copy));
 			copy.transform = copy.GetComponent<Transform> ();
 			copy.Awaken ();
-			return copy;
+			return copy as T;
 		}
 
 		public static void Destroy (Object obj)
