@@ -19,8 +19,8 @@ public class endscreen : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        // fal waits 1.2 s, so the loading panel set below stays visible until the result is shown.
-        StartCoroutine(fal());
+        // showResult waits 1.2 s, so the loading panel set below stays visible until the result is shown.
+        StartCoroutine(showResult());
 
         loading.SetActive(true);
         // Shows the current interstitial and then requests the next one.
@@ -28,7 +28,7 @@ public class endscreen : MonoBehaviour {
         AdsManager.Instance.LoadInterstitial();
     }
 
-    IEnumerator fal()
+    IEnumerator showResult()
     {
 
         yield return new WaitForSeconds(1.2f);

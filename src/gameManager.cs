@@ -126,12 +126,12 @@ public class gameManager : MonoBehaviour {
 	
 	void Start () {
 
-		StartCoroutine (bss());
+		StartCoroutine (startRace());
 		ins = this;
 
 	}
 
-	IEnumerator bss(){
+	IEnumerator startRace(){
 
 		yield return new WaitForSeconds (1.5f);
 		// for laoding off

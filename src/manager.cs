@@ -96,7 +96,7 @@ public class manager : MonoBehaviour {
 		}
 	}
 
-	IEnumerator lvlComp8(float t){
+	IEnumerator lvlComp(float t){
 
 
 		yield return new WaitForSeconds (t);
